@@ -450,7 +450,7 @@ public class CraneControlComponent : BaseVehicleComponent, ICraneControlComponen
     private void CalculateSpeedModifier()
     {
         if (!engine.RabbitMode)
-            currentModifier = MathUtils.Scale(engine.Throttle, 0.0f, 1f, minModifier, maxModifier);
+            currentModifier = Scale(engine.Throttle, 0.0f, 1f, minModifier, maxModifier);
         else
             currentModifier = maxModifier;
     }
@@ -458,7 +458,7 @@ public class CraneControlComponent : BaseVehicleComponent, ICraneControlComponen
     {
         Vector3 position1 = new Vector3(craneDescriptor.RadioPivot.position.x, 0, craneDescriptor.RadioPivot.position.z);
         Vector3 position2 = new Vector3(hook.transform.position.x, 0, hook.transform.position.z);
-        craneDescriptor.Radio = MathUtils.Scale(Vector3.Distance(position1, position2), minRadio, maxRadio, minScaledRadio, maxScaledRadio);
+        craneDescriptor.Radio = Scale(Vector3.Distance(position1, position2), minRadio, maxRadio, minScaledRadio, maxScaledRadio);
     }
     private void CalculateBoomHeight()
     {

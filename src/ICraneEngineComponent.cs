@@ -1,0 +1,9 @@
+using VehicleDynamics;
+
+public interface ICraneEngineComponent : IEngine
+{
+    bool RabbitMode { get; set; }
+
+    void StartEngine();
+    void StopEngine();
+}

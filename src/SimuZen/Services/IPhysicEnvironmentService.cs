@@ -1,0 +1,9 @@
+using DiffCollision.ObiRope;
+
+namespace SimuZen.Services
+{
+    public interface IPhysicEnvironmentService
+    {
+        DragForceManager WindManager { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace VehicleDynamics.ComponentBasedModel
+{
+    public abstract class BaseVehicleComponent : MonoBehaviour
+    {
+        public virtual void OnStartSpawn()
+        {
+        }
+    }
+}

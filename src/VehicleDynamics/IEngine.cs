@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public interface IEngine
+    {
+        float Throttle { get; set; }
+
+        bool IsWorking();
+    }
+}
