@@ -101,7 +101,7 @@ public class HookCargoController : MonoBehaviour, IHookCargoController
         {
             if (itemTag.ContainsTag(Tags.CraneLoadable))
             {
-                if (_cargoCraneController != null)
+                if (_cargoCraneController != null && _cargoCraneController == other.GetComponentInParent<CargoCraneController>())
                 {
                     if (_currentLoadWeight == 0)
                     {
@@ -162,8 +162,12 @@ public class HookCargoController : MonoBehaviour, IHookCargoController
         if (_maxAllowedWeight != 0)
         {
             _currentLoadPercent = (currentLoadWeight + _craneDescriptor.HookWeight) / _maxAllowedWeight * 100;
-            _currentCargoWeightAllowed = currentLoadWeight <= _maxAllowedWeight;
         }
+        else
+        {
+            _currentLoadPercent = hasChild ? float.PositiveInfinity : 0;
+        }
+        _currentCargoWeightAllowed = currentLoadWeight <= _maxAllowedWeight;
 
         _currentLoadOverload = _currentLoadPercent >= 85 ? true : false;
         _currentLoadCriticalOverload = _currentLoadPercent >= 130 ? true : false;

@@ -18,6 +18,13 @@ public class CargoTests
         Assert.Equal("contact", CraneScene.MaterialOf(scene.LightCargo));
         scene.Frames(10, hook: 1);
         Assert.Equal("default", CraneScene.MaterialOf(scene.LightCargo));
+
+        scene.HeavyCargo.transform.localPosition = new Vector3(0, 0.5f, 7.5f);
+        scene.Frames(10, hook: -1);
+        scene.Frames(10, extend: 1, hook: -1);
+        scene.Vehicle.HookController.HookControl();
+        Assert.Equal("contact", CraneScene.MaterialOf(scene.HeavyCargo));
+        Assert.True(scene.HeavyCargo.IsHooked());
     }
 
     [Fact]
@@ -59,6 +66,10 @@ public class CargoTests
         scene.Frames(1);
         Assert.Equal(1f, crane.CargoHeight, 3);
         Assert.Equal(scene.Hook.transform, scene.LightCargo.transform.parent);
+
+        ((HookCargoController)scene.Vehicle.HookController).CraneDescriptor.LoadLimitsTableScriptableObject.radiusValues.RemoveRange(2, 3);
+        scene.Frames(60, extend: 1);
+        Assert.Equal((0f, true, true), (crane.MaxLoad, crane.CurrentLoadOverload, crane.CurrentLoadCriticalOverload));
     }
 
     [Fact]
