@@ -169,8 +169,8 @@ public class HookCargoController : MonoBehaviour, IHookCargoController
         }
         _currentCargoWeightAllowed = currentLoadWeight <= _maxAllowedWeight;
 
-        _currentLoadOverload = _currentLoadPercent >= 85 ? true : false;
-        _currentLoadCriticalOverload = _currentLoadPercent >= 130 ? true : false;
+        _currentLoadOverload = _currentLoadPercent >= 85;
+        _currentLoadCriticalOverload = _currentLoadPercent >= 130;
         _currentCargoId = !hasChild ? 0 : _cargoCraneController.CraneCargoDescriptor.ID;
         _cargoHeight = !hasChild ? 0 : _cargoCraneController.CraneCargoDescriptor.Height;
     }
