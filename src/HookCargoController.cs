@@ -189,7 +189,6 @@ public class HookCargoController : MonoBehaviour, IHookCargoController
     {
         float radius = _craneDescriptor.Radio;
         float length = _craneDescriptor.DistanceExposed;
-        float maxWeight = _craneDescriptor.LoadLimitsTableScriptableObject.GetWeight(radius, length) * 1000;
-        return maxWeight;
+        return _craneDescriptor.LoadLimitsTableScriptableObject.GetWeight(radius, length) * 1000;
     }
 }
